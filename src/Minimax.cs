@@ -1,0 +1,19 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Empty MonoBehaviour; Start and Update hold no logic, so attaching it changes nothing.
+/// </summary>
+public class Minimax : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}
