@@ -114,23 +114,23 @@ public class Weight : MonoBehaviour
         switch (type)
         {
             case Unit.unitType.BISHOP:
-                if (color == Unit.unitPlayerColor.Red)
+                if (color == Unit.unitPlayerColor.RED)
                     return BishopBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
                 else
                     return BishopMirrorBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
                 
             case Unit.unitType.ROOK:
-                if(color == Unit.unitPlayerColor.Red)
+                if(color == Unit.unitPlayerColor.RED)
                     return RookBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
                 else
                     return RookMirrorBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
             case Unit.unitType.KNIGHT:
-                if (color == Unit.unitPlayerColor.Red)
+                if (color == Unit.unitPlayerColor.RED)
                     return KnightBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
                 else
                     return KnightMirrorBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
             case Unit.unitType.KING:
-                if (color == Unit.unitPlayerColor.Red)
+                if (color == Unit.unitPlayerColor.RED)
                     return KingBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
                 else
                     return KingMirrorBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
