@@ -148,14 +148,14 @@ public class AICardSystemScript : MonoBehaviour
             {
                 int cardType = DrawnCardType(TempcardObject);
 
-                if (cardType == 0)
+                if (cardType == 1)
                 {
                     GameObject temp = Instantiate(unitCard, aiHandUI);
                     temp.GetComponent<CardDisplay>().card = TempcardObject;
                     hand.AIAddCard(temp);
                     Debug.Log(hand.GetAICurrentHandSize());
                 }
-                else if (cardType == 1)
+                else if (cardType == 0)
                 {
                     GameObject temp = Instantiate(spellCard, aiHandUI);
                     temp.GetComponent<CardDisplay>().card = TempcardObject;

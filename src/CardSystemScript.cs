@@ -154,12 +154,11 @@ public class CardSystemScript : MonoBehaviour
             if (hand.GetCurrentHandSize() < hand.getMaxHandSize()) {
 
 
-                // DrawnCardType gives 0 for spells, so spells use the unitCard template here;
-                // template and card type must be kept together.
+                // DrawnCardType gives 1 for units and 0 for spells, each with its own template.
                 int cardType = DrawnCardType(newCard);
                 
                 //CardType of unit
-                if (cardType == 0)
+                if (cardType == 1)
                 {   
                     //Instantiate a UI Panel called cardObject with transform of the UI hand of the player
                     cardObject = Instantiate(unitCard, playerHandUI);
@@ -174,7 +173,7 @@ public class CardSystemScript : MonoBehaviour
                 }
 
                 //CardType of Spell
-                else if (cardType == 1)
+                else if (cardType == 0)
                 {
                     //Instantiate a UI Panel called cardObject with transform of the UI hand of the player
                     cardObject = Instantiate(spellCard, playerHandUI);

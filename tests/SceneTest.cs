@@ -93,8 +93,12 @@ public abstract class SceneTest : IDisposable
         return Scenes.panels.Any(p => p != null && p.name == panel && p.activeInHierarchy);
     }
 
+    /// <summary>
+    /// The engine catches what a script throws, as Unity does; a test fails on any of it.
+    /// </summary>
     public void Dispose()
     {
         File.Delete(prefs);
+        Assert.Empty(EngineLoop.errors);
     }
 }
