@@ -397,13 +397,13 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Uses viewedUnit for the position, so viewedUnit must be set before this is called with a
-    /// non-null unit.
+    /// Shows the panel beside the given unit, which becomes the viewed unit.
     /// </summary>
     public void ToggleStatsPanel(Unit unit)
     {
         if(unit != null)
         {
+            viewedUnit = unit;
             statsPanel.SetActive(true);
             statsPanel.transform.position = (Vector2) viewedUnit.transform.position + statsPanelShift;
             UpdateFullUnitPanel();

@@ -27,6 +27,27 @@ public class ScreenTests : SceneTest
     }
 
     [Fact]
+    public void PointingAtAUnitOpensItsStatsPanelUntilThatUnitIsLeft()
+    {
+        Load("Level1");
+        Run("point -1 -3");
+        Assert.True(Open("StatsPanel"));
+        Assert.Equal(new Vector3(0.5f, -3, 0), Gm.statsPanel.transform.position);
+        Assert.Equal("Spartan", Gm.unitName.text);
+        Assert.Equal("Type: Soldier", Gm.unitType.text);
+        Assert.Equal("Attack: 2", Gm.unitAttack.text);
+        Assert.Equal("Health: 3", Gm.unitHealth.text);
+        Assert.Equal("Effect: ", Gm.unitEffect.text);
+
+        Run("point 1 3");
+        Assert.True(Open("StatsPanel"));
+        Assert.Equal("Blue Soldier 1", Gm.unitName.text);
+        Assert.Equal("Effect: BlueSoldier1", Gm.unitEffect.text);
+        Run("point 0 0");
+        Assert.False(Open("StatsPanel"));
+    }
+
+    [Fact]
     public void DamageIconShowsItsDamageAndGoesAway()
     {
         Load("Level1");
