@@ -86,6 +86,20 @@ public class MatchTests : SceneTest
     }
 
     [Fact]
+    public void ComputerKeepsItsCardsWhenItsBuildingCannotPayAndStillMoves()
+    {
+        Load("Level1");
+        Gm.blueBuilding.health = 1;
+        Run("press EndTurn", "wait 5");
+        Assert.False(Open("UnitCardToDisplay") || Open("SpellCardToDisplay"));
+        Assert.Equal(5, AICardSystemScript.instance.aiHandUI.childCount);
+        Assert.Equal("Graveyard: 0", Text("AIGraveyard"));
+        Run("wait 5");
+        Assert.Equal(1, Gm.playerTurn);
+        Assert.Contains(Gm.blueUnitsList, unit => unit.transform.position.y < 3);
+    }
+
+    [Fact]
     public void ComputerTurnEndsAfterTenSecondsAnyway()
     {
         Load("Level1");
