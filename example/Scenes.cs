@@ -260,8 +260,9 @@ public static class Scenes
                 tile.childSpriteRenderer = Make("Highlight", tileObject, x, y, 1).AddComponent<SpriteRenderer>();
             }
         }
-        Make("Spells", null, 5, 0).AddComponent<Collider2D>().size = new Vector2(2, 2);
-        GameObject.Find("Spells").layer = LayerMask.NameToLayer("Spells");
+        GameObject spells = Make("Spells", null, 5, 0);
+        spells.layer = LayerMask.NameToLayer("Spells");
+        spells.AddComponent<Collider2D>().size = new Vector2(2, 2);
 
         // The HUD.
         GameObject canvas = Make("Canvas", null);
@@ -434,24 +435,13 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A unit's card and prefab: layer Obstacle, its weapon icon as child 0 and its sprite as child 1.
+    /// A unit's card and prefab.
     /// </summary>
     static GameObject UnitCard(bool red, UnitDef def)
     {
         GameObject prefab = Make(def.name, null);
-        prefab.tag = (red ? "Red" : "Blue") + (chess ? def.piece : "Unit");
-        prefab.layer = LayerMask.NameToLayer("Obstacle");
-        prefab.AddComponent<Collider2D>();
-        Unit unit = prefab.AddComponent<Unit>();
-        unit.weaponIcon = Make("WeaponIcon", prefab);
-        unit.weaponIcon.SetActive(false);
-        Make("Sprite", prefab).AddComponent<SpriteRenderer>().sprite = blank;
-        unit.healthText = Make("Health", prefab).AddComponent<Text>();
-        unit.attackText = Make("Attack", prefab).AddComponent<Text>();
-        unit.animatorUnit = prefab.AddComponent<Animator>();
+        Unit unit = UnitBody(prefab, (red ? "Red" : "Blue") + (chess ? def.piece : "Unit"));
         unit.animatorUnit.runtimeAnimatorController = unitController;
-        unit.damageIcon = damageIcon;
-        unit.obstacleLayer = LayerMask.GetMask("Obstacle");
         unit.unitName = def.name;
         unit.unitDataType = chess ? def.piece : "Soldier";
         unit.unitEffect = def.effect ?? "";
@@ -486,26 +476,36 @@ public static class Scenes
         return unit.GetComponent<Unit>();
     }
 
+    /// <summary>
+    /// What units and buildings share: layer Obstacle, a collider, the weapon icon as child 0, the
+    /// sprite as child 1, the labels and the animator.
+    /// </summary>
+    static Unit UnitBody(GameObject body, string tag)
+    {
+        body.tag = tag;
+        body.layer = LayerMask.NameToLayer("Obstacle");
+        body.AddComponent<Collider2D>();
+        Unit unit = body.AddComponent<Unit>();
+        unit.weaponIcon = Make("WeaponIcon", body);
+        unit.weaponIcon.SetActive(false);
+        Make("Sprite", body).AddComponent<SpriteRenderer>().sprite = blank;
+        unit.healthText = Make("Health", body).AddComponent<Text>();
+        unit.attackText = Make("Attack", body).AddComponent<Text>();
+        unit.animatorUnit = body.AddComponent<Animator>();
+        unit.damageIcon = damageIcon;
+        unit.obstacleLayer = LayerMask.GetMask("Obstacle");
+        return unit;
+    }
+
     static Unit Building(string tag, GameObject container, float y, int playerNumber, Text healthLabel, GameObject redPanel, GameObject bluePanel)
     {
         GameObject building = Make(tag, container, 0, y);
-        building.tag = tag;
-        building.layer = LayerMask.NameToLayer("Obstacle");
-        building.AddComponent<Collider2D>();
-        Unit unit = building.AddComponent<Unit>();
+        Unit unit = UnitBody(building, tag);
         unit.isBuilding = true;
         unit.playerNumber = playerNumber;
         unit.unitName = tag;
         unit.unitDataType = "Building";
         unit.unitEffect = "";
-        unit.weaponIcon = Make("WeaponIcon", building);
-        unit.weaponIcon.SetActive(false);
-        Make("Sprite", building).AddComponent<SpriteRenderer>().sprite = blank;
-        unit.healthText = Make("Health", building).AddComponent<Text>();
-        unit.attackText = Make("Attack", building).AddComponent<Text>();
-        unit.animatorUnit = building.AddComponent<Animator>();
-        unit.damageIcon = damageIcon;
-        unit.obstacleLayer = LayerMask.GetMask("Obstacle");
         Building script = building.AddComponent<Building>();
         script.isBuilding = true;
         script.buildingHealth = healthLabel;

@@ -324,9 +324,22 @@ namespace UnityEngine
 
         internal static void AwakeAndEnable(Component c)
         {
-            if (c.awoken || c.destroyed || c.go == null || !c.go.activeInHierarchy)
+            if (c.go == null || !c.go.activeInHierarchy || !Awaken(c))
             {
                 return;
+            }
+            if (c is Behaviour b)
+            {
+                Enable(b);
+            }
+        }
+
+        // Awake, once, and the component waits for its Start; false when it was awake already.
+        private static bool Awaken(Component c)
+        {
+            if (c.awoken || c.destroyed)
+            {
+                return false;
             }
             c.awoken = true;
             c.EngineAwake();
@@ -335,10 +348,7 @@ namespace UnityEngine
                 pendingStart.Add(mb);
                 Send(mb, "Awake");
             }
-            if (c is Behaviour b)
-            {
-                Enable(b);
-            }
+            return true;
         }
 
         // Awake of all the object's components, then OnEnable of its enabled behaviours.
@@ -346,15 +356,9 @@ namespace UnityEngine
         {
             foreach (Component c in go.components.ToArray())
             {
-                if (!c.awoken && !c.destroyed && go.activeInHierarchy)
+                if (go.activeInHierarchy)
                 {
-                    c.awoken = true;
-                    c.EngineAwake();
-                    if (c is MonoBehaviour mb)
-                    {
-                        pendingStart.Add(mb);
-                        Send(mb, "Awake");
-                    }
+                    Awaken(c);
                 }
             }
             foreach (Component c in go.components.ToArray())
@@ -755,7 +759,7 @@ namespace UnityEngine
                 case null:
                     return null;
                 case Object o:
-                    return map.TryGetValue(o, out Object mapped) ? mapped : o;
+                    return MapReference(o, map);
                 case UnityEvent e:
                     return e.Clone();
                 case Array array:

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,11 +7,6 @@ using Xunit;
 /// </summary>
 public class MatchStartTests : SceneTest
 {
-    static string Text(string label)
-    {
-        return Scenes.labels.First(l => l.name == label).text;
-    }
-
     static List<string> Names(Transform hand)
     {
         List<string> names = new List<string>();

@@ -7,11 +7,6 @@ using Xunit;
 /// </summary>
 public class MatchTests : SceneTest
 {
-    static string Text(string label)
-    {
-        return Scenes.labels.First(l => l.name == label).text;
-    }
-
     [Fact]
     public void PlayerDrawsEachTurnAFullHandDiscardsAndAnEmptyDeckHurtsTheBuilding()
     {

@@ -88,6 +88,11 @@ public abstract class SceneTest : IDisposable
         return unit;
     }
 
+    protected static string Text(string label)
+    {
+        return Scenes.labels.First(l => l.name == label).text;
+    }
+
     protected static bool Open(string panel)
     {
         return Scenes.panels.Any(p => p != null && p.name == panel && p.activeInHierarchy);
