@@ -73,6 +73,11 @@ public static class Commands
                 output.WriteLine(Help);
                 break;
         }
+        // A loaded scene runs its first frame before the player sees or touches it.
+        if (EngineLoop.firstFrameDue)
+        {
+            Step();
+        }
         return !EngineLoop.quitRequested;
     }
 

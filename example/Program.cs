@@ -20,6 +20,7 @@ public static class Program
         PlayerPrefs.filePath = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
         Scenes.Register();
         EngineLoop.LoadScene(0);
+        EngineLoop.Step();
         Console.WriteLine(Commands.Help);
         string line;
         while ((line = Console.ReadLine()) != null && Commands.Run(line, Console.Out))

@@ -321,7 +321,7 @@ public static class Scenes
         AddButton("LeaveLevel", gm.resetPanel, gm.BackToLevelMap);
         AddButton("StayInLevel", gm.resetPanel, gm.CloseBackToMapPanel);
         gm.endTurnButton = AddButton("EndTurn", canvas, gm.EndTurn);
-        gm.drawButton = AddButton("Draw", canvas, null);
+        gm.drawButton = AddButton("Draw", canvas, cardSystem.DrawFromDeck);
         AddButton("Tutorial", canvas, gm.ShowTutorial);
         AddButton("BackToMap", canvas, gm.OpenBackToMapPanel);
         AddButton("Restart", canvas, gm.RestartGame);
@@ -343,7 +343,7 @@ public static class Scenes
         gm.redUnitsList.Add(Place(spartan, redPlayer, chess ? 0 : -1, -3));
         gm.redUnitsList.Add(Place(chess ? philosopher : spartan, redPlayer, chess ? -2 : 1, -3));
         gm.blueUnitsList.Add(Place(blueSoldier1, bluePlayer, chess ? 0 : -1, 3));
-        gm.blueUnitsList.Add(Place(chess ? cards["Blue Soldier 2"].unitPrefab : blueSoldier1, bluePlayer, chess ? 2 : 1, 3));
+        gm.blueUnitsList.Add(Place(chess ? cards["Blue Soldier 5"].unitPrefab : blueSoldier1, bluePlayer, chess ? 2 : 1, 3));
         unitAI.blueUnits.AddRange(gm.blueUnitsList);
         aiCardSystem.blueUnits.AddRange(gm.blueUnitsList);
 

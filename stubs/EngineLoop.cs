@@ -17,6 +17,9 @@ namespace UnityEngine
         public static List<string> errors = new List<string>();
         public static bool quitRequested;
 
+        // True from a scene's load until its first frame has run.
+        public static bool firstFrameDue { get; private set; }
+
         private sealed class PendingInvoke
         {
             public MonoBehaviour owner;
@@ -75,6 +78,7 @@ namespace UnityEngine
 
         public static void Step()
         {
+            firstFrameDue = false;
             Time.Advance(frameStep);
             RunStarts();
             RunMouse();
@@ -180,6 +184,7 @@ namespace UnityEngine
             {
                 AwakeAndEnable(go);
             }
+            firstFrameDue = true;
         }
 
         // Drops every object of the scene (prefabs too) and everything pending, without messages.
@@ -444,8 +449,10 @@ namespace UnityEngine
 
         private static void RunStarts()
         {
-            foreach (MonoBehaviour mb in pendingStart.ToArray())
+            // By index, so what a Start makes starts in the same frame too.
+            for (int i = 0; i < pendingStart.Count; i++)
             {
+                MonoBehaviour mb = pendingStart[i];
                 if (!mb.started && !mb.destroyed && mb.isActiveAndEnabled)
                 {
                     mb.started = true;

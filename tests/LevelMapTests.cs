@@ -45,9 +45,9 @@ public class LevelMapTests : SceneTest
     public void TutorialLevelAndWinSceneLeadBackToTheMap()
     {
         Load("Tutorial");
-        Run("press Play");
+        Run("press Play", "press Level2");
         Assert.Equal("LevelMap", SceneManager.GetActiveScene().name);
-        Run("wait 0.1", "press Level1");
+        Run("press Level1");
         Assert.Equal("Level1", SceneManager.GetActiveScene().name);
 
         Run("press BackToMap", "press LeaveLevel", "wait 0.1");

@@ -18,7 +18,11 @@ public class MatchTests : SceneTest
         Assert.Equal(5, cards.hand.GetCurrentHandSize());
         Assert.Equal("Deck: 8", Text("Deck"));
 
-        for (int i = 0; i < 8; i++)
+        // The Draw button draws once, as the turn's draw does, and switches itself off.
+        Gm.drawButton.interactable = true;
+        Run("press Draw");
+        Assert.False(Gm.drawButton.interactable);
+        for (int i = 0; i < 7; i++)
         {
             cards.DrawFromDeck();
         }
