@@ -261,6 +261,7 @@ public class SpellCardEffect : CardEffectParent
 		GameObject unitToSpawn = Instantiate(gm.prefabSpartanClass, vect, Quaternion.identity);
 		// Needs an object named RedPlayer in the scene as the parent.
 		unitToSpawn.transform.parent = GameObject.Find("RedPlayer").transform;
+		UnitsPanel.UpdateThisUnitsPanel(unitToSpawn.GetComponent<Unit>());
 
 		currentDraggableCard.cardWasUsed = true;
 	}

@@ -121,6 +121,8 @@ public class CardTests : SceneTest
         Unit spartanClass = UnitAt(0, -2);
         Assert.Equal("RedSpartanClass", spartanClass.unitName);
         Assert.Equal("RedPlayer", spartanClass.transform.parent.name);
+        Assert.Equal("4", spartanClass.healthText.text);
+        Assert.Equal("1", spartanClass.attackText.text);
         Assert.Equal(6, Gm.playerMana);
 
         Gm.redBuilding.health = 10;
