@@ -106,11 +106,10 @@ public class Unit : MonoBehaviour
     {
         gm = FindObjectOfType<GameManager>();
 
-        // Reset all buildings health because they are static
+        // Refresh all buildings health labels
         foreach (Building building in FindObjectsOfType<Building>())
         {
-            //reset health
-            building.ResetBuildingHealth();
+            building.UpdateBuildingHealth();
         }
 
         // se a unidade tem buffAtk ou buffHealth

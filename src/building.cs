@@ -23,9 +23,7 @@ public class Building : MonoBehaviour
     {
         if (isBuilding)
         {
-            // Takes the first Unit FindObjectOfType returns, not necessarily a building, so which
-            // unit's health is shown depends on scene order.
-            var unit = FindObjectOfType<Unit>().GetComponent<Unit>();
+            var unit = GetComponent<Unit>();
             buildingHealth.text = unit.health.ToString();
         }
     }

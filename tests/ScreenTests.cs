@@ -48,6 +48,18 @@ public class ScreenTests : SceneTest
     }
 
     [Fact]
+    public void BuildingLabelsShowTheirOwnBuildingsHealth()
+    {
+        Load("Level5");
+        Assert.Equal("20", Text("RedBuildingHealth"));
+        Assert.Equal("20", Text("BlueBuildingHealth"));
+        Run("drag " + GiveCard("Spartan") + " -1 -3");
+        Assert.Equal("Spartan", UnitAt(-1, -3).unitName);
+        Assert.Equal("18", Text("RedBuildingHealth"));
+        Assert.Equal("20", Text("BlueBuildingHealth"));
+    }
+
+    [Fact]
     public void DamageIconShowsItsDamageAndGoesAway()
     {
         Load("Level1");
