@@ -208,7 +208,10 @@ public class GameManager : MonoBehaviour
 
         if (redBuilding.health <= 0f)
         {
-            AudioManager.instance.PlayDefeat();
+            if (Time.timeScale == 1)
+            {
+                AudioManager.instance.PlayDefeat();
+            }
             blueVictoryPanel.SetActive(true);
             enemyTurnImage.enabled = false;
             yourTurnImage.enabled = false;
