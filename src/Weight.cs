@@ -70,7 +70,7 @@ public class Weight : MonoBehaviour
 
      int[,] RookMirrorBoardWeight = new int[,]
     {
-        {0,   0, 0, 0, 0,  0,  0},
+        {0, 0,  5, 0,  5,  0,  0},
         {-5, 0, 0, 0, 0, 0, -5},
         {-5, 0,  5,  5,  5,  0, -5},
         {-5, 0,  5,  10,  5,  0, -5},
@@ -105,7 +105,7 @@ public class Weight : MonoBehaviour
 
 
     /// <summary>
-    /// The array is indexed [x, y], so x selects one of 8 rows (0 to 7) and y one of 7 columns (0
+    /// The array is indexed [y, x], so y selects one of 8 rows (0 to 7) and x one of 7 columns (0
     /// to 6); positions are cut to int, and anything outside that range throws
     /// IndexOutOfRangeException.
     /// </summary>
@@ -115,25 +115,25 @@ public class Weight : MonoBehaviour
         {
             case Unit.unitType.BISHOP:
                 if (color == Unit.unitPlayerColor.RED)
-                    return BishopBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
+                    return BishopBoardWeight[(int)unitPosition.y, (int)unitPosition.x];
                 else
-                    return BishopMirrorBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
+                    return BishopMirrorBoardWeight[(int)unitPosition.y, (int)unitPosition.x];
                 
             case Unit.unitType.ROOK:
                 if(color == Unit.unitPlayerColor.RED)
-                    return RookBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
+                    return RookBoardWeight[(int)unitPosition.y, (int)unitPosition.x];
                 else
-                    return RookMirrorBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
+                    return RookMirrorBoardWeight[(int)unitPosition.y, (int)unitPosition.x];
             case Unit.unitType.KNIGHT:
                 if (color == Unit.unitPlayerColor.RED)
-                    return KnightBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
+                    return KnightBoardWeight[(int)unitPosition.y, (int)unitPosition.x];
                 else
-                    return KnightMirrorBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
+                    return KnightMirrorBoardWeight[(int)unitPosition.y, (int)unitPosition.x];
             case Unit.unitType.KING:
                 if (color == Unit.unitPlayerColor.RED)
-                    return KingBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
+                    return KingBoardWeight[(int)unitPosition.y, (int)unitPosition.x];
                 else
-                    return KingMirrorBoardWeight[(int)unitPosition.x, (int)unitPosition.y];
+                    return KingMirrorBoardWeight[(int)unitPosition.y, (int)unitPosition.x];
             // BUILDING and other types have no table and score -1.
             default: return -1;
         }

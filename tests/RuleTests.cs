@@ -11,14 +11,24 @@ public class RuleTests
     {
         Weight weight = new GameObject("Weight").AddComponent<Weight>();
 
+        // A square's score follows its row (y); blue at row 7 - y scores what red scores at row y.
         Assert.Equal(20, weight.GetBoardWeight(Unit.unitType.KNIGHT, new Vector2(3, 3), Unit.unitPlayerColor.RED));
-        Assert.Equal(0, weight.GetBoardWeight(Unit.unitType.KNIGHT, new Vector2(1, 2), Unit.unitPlayerColor.RED));
-        Assert.Equal(5, weight.GetBoardWeight(Unit.unitType.KNIGHT, new Vector2(1, 2), Unit.unitPlayerColor.BLUE));
-        Assert.Equal(50, weight.GetBoardWeight(Unit.unitType.KING, new Vector2(1, 0), Unit.unitPlayerColor.RED));
-        Assert.Equal(50, weight.GetBoardWeight(Unit.unitType.KING, new Vector2(6, 0), Unit.unitPlayerColor.BLUE));
-        Assert.Equal(10, weight.GetBoardWeight(Unit.unitType.ROOK, new Vector2(1, 1), Unit.unitPlayerColor.RED));
-        Assert.Equal(0, weight.GetBoardWeight(Unit.unitType.ROOK, new Vector2(1, 1), Unit.unitPlayerColor.BLUE));
-        Assert.Equal(5, weight.GetBoardWeight(Unit.unitType.BISHOP, new Vector2(6, 1), Unit.unitPlayerColor.RED));
+        Assert.Equal(50, weight.GetBoardWeight(Unit.unitType.KING, new Vector2(1, 1), Unit.unitPlayerColor.RED));
+        Assert.Equal(10, weight.GetBoardWeight(Unit.unitType.KING, new Vector2(1, 6), Unit.unitPlayerColor.RED));
+        Assert.Equal(5, weight.GetBoardWeight(Unit.unitType.BISHOP, new Vector2(1, 6), Unit.unitPlayerColor.RED));
+        Assert.Equal(-10, weight.GetBoardWeight(Unit.unitType.BISHOP, new Vector2(6, 1), Unit.unitPlayerColor.RED));
+        Assert.Equal(5, weight.GetBoardWeight(Unit.unitType.ROOK, new Vector2(2, 0), Unit.unitPlayerColor.BLUE));
+        foreach (Unit.unitType piece in new[] { Unit.unitType.KNIGHT, Unit.unitType.BISHOP, Unit.unitType.ROOK, Unit.unitType.KING })
+        {
+            for (int x = 0; x < 7; x++)
+            {
+                for (int y = 0; y < 8; y++)
+                {
+                    Assert.Equal(weight.GetBoardWeight(piece, new Vector2(x, y), Unit.unitPlayerColor.RED),
+                        weight.GetBoardWeight(piece, new Vector2(x, 7 - y), Unit.unitPlayerColor.BLUE));
+                }
+            }
+        }
         Assert.Equal(-1, weight.GetBoardWeight(Unit.unitType.BUILDING, Vector2.zero, Unit.unitPlayerColor.RED));
         Assert.Throws<System.IndexOutOfRangeException>(() => weight.GetBoardWeight(Unit.unitType.KING, new Vector2(8, 0), Unit.unitPlayerColor.RED));
 
