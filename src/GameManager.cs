@@ -236,7 +236,7 @@ public class GameManager : MonoBehaviour
             Time.timeScale = 0;
         }
 
-        if (Input.GetKeyDown(KeyCode.Space))
+        if (Input.GetKeyDown(KeyCode.Space) && playerTurn == (int) PlayerTurn.firstPlayer && Time.timeScale == 1)
         {
             EndTurn();
         }

@@ -264,6 +264,7 @@ public class SpellCardEffect : CardEffectParent
 		UnitsPanel.UpdateThisUnitsPanel(unitToSpawn.GetComponent<Unit>());
 
 		currentDraggableCard.cardWasUsed = true;
+		gm.drawButton.interactable = false;
 	}
 
 

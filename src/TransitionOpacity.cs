@@ -62,14 +62,14 @@ public class TransitionOpacity : MonoBehaviour
 
     public void TurnOnOpacity()
     {
-        foreach (var image in gameObject.GetComponentsInChildren<Image>())
+        foreach (var image in gameObject.GetComponentsInChildren<Image>(true))
         {
             var test2 = image.color;
             test2.a = 0;
 
             image.color = test2;
         }
-        foreach (var text in gameObject.GetComponentsInChildren<Text>())
+        foreach (var text in gameObject.GetComponentsInChildren<Text>(true))
         {
             var test3 = text.color;
             test3.a = 0;

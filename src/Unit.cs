@@ -506,15 +506,12 @@ public class Unit : MonoBehaviour
             AudioManager.instance.PlaySFX(deathSound);
 
             animatorUnit.SetTrigger("Death");
-        }  // if this unit reached 50 or more and is a building, remove the enemy from panel and destroy it
+        }  // if this unit reached 50 or more and is a building, remove it from panel and destroy it
         else if (health >= 50 && tag.Contains(buildingString))
         {
-            gm.RemoveFullUnitPanel(enemy);
+            gm.RemoveFullUnitPanel(this);
 
-            Destroy(enemy.gameObject);
-
-            // reset building, if it is attack in its position the building will not move back to its original place
-            gameObject.transform.position = enemyPos;
+            Destroy(gameObject);
 
             Tile.ResetTiles();
         }

@@ -126,10 +126,14 @@ namespace UnityEngine
             return null;
         }
 
-        // The object itself is always searched; below it, inactive children are skipped unless asked for.
+        // Inactive objects, this one included, are skipped unless asked for.
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> found = new List<T>();
+            if (!includeInactive && !activeInHierarchy)
+            {
+                return found.ToArray();
+            }
             Collect(this, includeInactive, found);
             return found.ToArray();
         }

@@ -99,6 +99,15 @@ public class BoardTests : SceneTest
         Assert.True(Gm.blueBuilding == null);
         Assert.True(Open("RedVictoryPanel"));
         Assert.Equal(0, Time.timeScale);
+
+        // A building that attacks falls itself when the counter-attack takes it to 50.
+        Unit blue = UnitAt(3, 0);
+        Gm.redBuilding.health = 49;
+        Gm.selectedUnit = Gm.redBuilding;
+        Gm.redBuilding.Attack(blue);
+        Run("wait 0.1");
+        Assert.True(Gm.redBuilding == null);
+        Assert.Equal(new Vector3(3, 0, 0), blue.transform.position);
     }
 
     [Fact]

@@ -117,7 +117,9 @@ public class CardTests : SceneTest
     public void SpartanClassSpawnsOnAClearTileAndGarbageCollectorHealsUpToLifePoints()
     {
         Load("Level1");
+        Gm.drawButton.interactable = true;
         Run("drag " + GiveCard("Spartan Class") + " 0 -2");
+        Assert.False(Gm.drawButton.interactable);
         Unit spartanClass = UnitAt(0, -2);
         Assert.Equal("RedSpartanClass", spartanClass.unitName);
         Assert.Equal("RedPlayer", spartanClass.transform.parent.name);

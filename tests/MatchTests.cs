@@ -52,8 +52,9 @@ public class MatchTests : SceneTest
         Assert.False(TileAt(-1, -2).isWalkable);
         Assert.False(Gm.endTurnButton.interactable);
         Assert.All(CardSystemScript.instance.playerHandUI.GetComponentsInChildren<DraggableCard>(), card => Assert.False(card.enabled));
-        Run("press EndTurn");
+        Run("press EndTurn", "space");
         Assert.Contains("EndTurn is not interactable", output.ToString());
+        Assert.Equal(2, Gm.playerTurn);
 
         Run("wait 15");
         Assert.Equal(1, Gm.playerTurn);
@@ -123,6 +124,8 @@ public class MatchTests : SceneTest
         Assert.Equal(25, Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name.StartsWith("Fireworks")));
         Assert.Equal(1, PlayerPrefs.GetInt("Level2"));
         Assert.Equal(1, PlayerPrefs.GetInt("Level1Won"));
+        Run("space");
+        Assert.Equal(1, Gm.playerTurn);
     }
 
     [Fact]
