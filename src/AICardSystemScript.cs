@@ -173,13 +173,13 @@ public class AICardSystemScript : MonoBehaviour
         {
             Debug.Log("There are no more cards in  deck, do fatigue damage or something");
 
-            Unit pBuildingUnit = GameManager.instance.blueBuilding.GetComponent<Unit>();
+            Unit blueBuilding = GameManager.instance.blueBuilding.GetComponent<Unit>();
 
-            DamageIcon damageNumberTxT = Instantiate(GameManager.instance.blueBuilding.damageIcon,
+            DamageIcon damageIcon = Instantiate(GameManager.instance.blueBuilding.damageIcon,
                 GameManager.instance.blueBuilding.transform.position, Quaternion.identity);
-            damageNumberTxT.Setup(fatigueDamage);
+            damageIcon.Setup(fatigueDamage);
             GameManager.instance.blueBuilding.health -= fatigueDamage;
-            UnitsPanel.UpdateThisUnitsPanel(pBuildingUnit);
+            UnitsPanel.UpdateThisUnitsPanel(blueBuilding);
             
         }
     }

@@ -15,7 +15,7 @@ public class AISpellCardEffect : AICardEffectParent
         AICardUsageSystem aicus = FindObjectOfType<AICardUsageSystem>().GetComponent<AICardUsageSystem>();
 
         CardObject cardObject = aicus.aiSelectedCard.GetComponent<CardDisplay>().card;
-        AIUseableCard AIUseableCard = aicus.aiSelectedCard.GetComponent<AIUseableCard>();
+        AIUseableCard aiUseableCard = aicus.aiSelectedCard.GetComponent<AIUseableCard>();
 
         // The integer Range excludes its upper bound, so the index is valid whenever the list has
         // units; with zero units it returns 0 and the guard below skips the play.
@@ -30,11 +30,11 @@ public class AISpellCardEffect : AICardEffectParent
             // false, so AIUseCard keeps the card in hand.
             if (cardObject.cardName.Equals("Health Assignment"))
             {
-                BuffHealth(randomUnitFromAIList, AIUseableCard, cardObject, GameManager.instance);                
+                BuffHealth(randomUnitFromAIList, aiUseableCard, cardObject, GameManager.instance);                
             }
             else if (cardObject.cardName.Equals("Attack Assignment"))
             {
-                BuffAttack(randomUnitFromAIList, AIUseableCard, cardObject, GameManager.instance);
+                BuffAttack(randomUnitFromAIList, aiUseableCard, cardObject, GameManager.instance);
             }
         }
     }
@@ -45,15 +45,15 @@ public class AISpellCardEffect : AICardEffectParent
     /// </summary>
     public void BuffHealth(Unit unit, AIUseableCard aiUseableCard, CardObject currentCardObject, GameManager gm)
     {
-        Unit playerBuilding = GameObject.FindGameObjectWithTag("BlueBuilding").GetComponent<Unit>();
-        Building playerBuildingScript = GameObject.FindGameObjectWithTag("BlueBuilding").GetComponent<Building>();
+        Unit blueBuilding = GameObject.FindGameObjectWithTag("BlueBuilding").GetComponent<Unit>();
+        Building blueBuildingComp = GameObject.FindGameObjectWithTag("BlueBuilding").GetComponent<Building>();
 
-        DamageIcon damageNumberTxT = Instantiate(GameManager.instance.blueBuilding.damageIcon,
+        DamageIcon damageIcon = Instantiate(GameManager.instance.blueBuilding.damageIcon,
             GameManager.instance.blueBuilding.transform.position, Quaternion.identity);
-        damageNumberTxT.Setup(currentCardObject.manaCost);
-        playerBuilding.health -= currentCardObject.manaCost;
-        playerBuildingScript.UpdateBuildingHealthOnChange(playerBuilding);
-        UnitsPanel.UpdateThisUnitsPanel(playerBuilding);
+        damageIcon.Setup(currentCardObject.manaCost);
+        blueBuilding.health -= currentCardObject.manaCost;
+        blueBuildingComp.UpdateBuildingHealthOnChange(blueBuilding);
+        UnitsPanel.UpdateThisUnitsPanel(blueBuilding);
         gm.aiMana -= currentCardObject.manaCost;
         gm.UpdateAIManaPanel();
 
@@ -78,15 +78,15 @@ public class AISpellCardEffect : AICardEffectParent
     /// </summary>
     public void BuffAttack(Unit unit, AIUseableCard aiUseableCard, CardObject currentCardObject, GameManager gm)
     {
-        Unit playerBuilding = GameObject.FindGameObjectWithTag("BlueBuilding").GetComponent<Unit>();
-        Building playerBuildingScript = GameObject.FindGameObjectWithTag("BlueBuilding").GetComponent<Building>();
+        Unit blueBuilding = GameObject.FindGameObjectWithTag("BlueBuilding").GetComponent<Unit>();
+        Building blueBuildingComp = GameObject.FindGameObjectWithTag("BlueBuilding").GetComponent<Building>();
 
-        DamageIcon damageNumberTxT = Instantiate(GameManager.instance.blueBuilding.damageIcon,
+        DamageIcon damageIcon = Instantiate(GameManager.instance.blueBuilding.damageIcon,
             GameManager.instance.blueBuilding.transform.position, Quaternion.identity);
-        damageNumberTxT.Setup(currentCardObject.manaCost);
-        playerBuilding.health -= currentCardObject.manaCost;
-        playerBuildingScript.UpdateBuildingHealthOnChange(playerBuilding);
-        UnitsPanel.UpdateThisUnitsPanel(playerBuilding);
+        damageIcon.Setup(currentCardObject.manaCost);
+        blueBuilding.health -= currentCardObject.manaCost;
+        blueBuildingComp.UpdateBuildingHealthOnChange(blueBuilding);
+        UnitsPanel.UpdateThisUnitsPanel(blueBuilding);
         gm.aiMana -= currentCardObject.manaCost;
         gm.UpdateAIManaPanel();
 

@@ -15,7 +15,7 @@ public class AIUnitCardEffect : AICardEffectParent
         AICardUsageSystem aicus = FindObjectOfType<AICardUsageSystem>().GetComponent<AICardUsageSystem>();
 
         CardObject cardObject = aicus.aiSelectedCard.GetComponent<CardDisplay>().card;
-        AIUseableCard AIUseableCard = aicus.aiSelectedCard.GetComponent<AIUseableCard>();
+        AIUseableCard aiUseableCard = aicus.aiSelectedCard.GetComponent<AIUseableCard>();
 
         GameManager gameManager = FindObjectOfType<GameManager>().GetComponent<GameManager>();
 
@@ -30,7 +30,7 @@ public class AIUnitCardEffect : AICardEffectParent
         if (UnitAI.instance.highlightedSpawnableTiles.Count > 0)
         {
             Tile tileToSpawnOn = UnitAI.instance.highlightedSpawnableTiles[randomTileFromSpawnableTiles];
-            SpawnAIUnit(tileToSpawnOn, cardObject, AIUseableCard, gameManager);
+            SpawnAIUnit(tileToSpawnOn, cardObject, aiUseableCard, gameManager);
             // Clears the spawn marks once the unit is placed.
             Tile.ResetTilesWhereToSpawn();
         }
@@ -42,15 +42,15 @@ public class AIUnitCardEffect : AICardEffectParent
     /// </summary>
     public void SpawnAIUnit(Tile randomTile, CardObject currentCardObject, AIUseableCard currentUseableCard, GameManager gm)
     {
-        Unit playerBuilding = GameObject.FindGameObjectWithTag("BlueBuilding").GetComponent<Unit>();
-        Building playerBuildingScript = GameObject.FindGameObjectWithTag("BlueBuilding").GetComponent<Building>();
+        Unit blueBuilding = GameObject.FindGameObjectWithTag("BlueBuilding").GetComponent<Unit>();
+        Building blueBuildingComp = GameObject.FindGameObjectWithTag("BlueBuilding").GetComponent<Building>();
 
-        DamageIcon damageNumberTxT = Instantiate(GameManager.instance.blueBuilding.damageIcon,
+        DamageIcon damageIcon = Instantiate(GameManager.instance.blueBuilding.damageIcon,
             GameManager.instance.blueBuilding.transform.position, Quaternion.identity);
-        damageNumberTxT.Setup(currentCardObject.manaCost);
-        playerBuilding.health -= currentCardObject.manaCost;
-        playerBuildingScript.UpdateBuildingHealthOnChange(playerBuilding);
-        UnitsPanel.UpdateThisUnitsPanel(playerBuilding);
+        damageIcon.Setup(currentCardObject.manaCost);
+        blueBuilding.health -= currentCardObject.manaCost;
+        blueBuildingComp.UpdateBuildingHealthOnChange(blueBuilding);
+        UnitsPanel.UpdateThisUnitsPanel(blueBuilding);
         gm.aiMana -= currentCardObject.manaCost;
         gm.UpdateAIManaPanel();
 

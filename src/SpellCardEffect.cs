@@ -17,19 +17,19 @@ public class SpellCardEffect : CardEffectParent
         Debug.Log("We are playing the SpellCardEffect");
 
         // Units share the Obstacle layer, so tags tell the sides apart and buildings are skipped.
-        Collider2D RedUnitOrObstacleCollider2D = Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition), LayerMask.GetMask("Obstacle"));
+        Collider2D unitOrObstacleCollider2D = Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition), LayerMask.GetMask("Obstacle"));
 
-        if (RedUnitOrObstacleCollider2D != null)
+        if (unitOrObstacleCollider2D != null)
 		{
             // Target Red Unit Entity And Deduct Mana
-            if (RedUnitOrObstacleCollider2D.tag.Contains("Red") && !RedUnitOrObstacleCollider2D.tag.Contains("Building"))
+            if (unitOrObstacleCollider2D.tag.Contains("Red") && !unitOrObstacleCollider2D.tag.Contains("Building"))
             {
                 PlayerCardUsageSystem _playerCardSystem = FindObjectOfType<PlayerCardUsageSystem>().GetComponent<PlayerCardUsageSystem>();
                 CardObject currentCardObject = _playerCardSystem.selectedCard.GetComponent<CardDisplay>().card;
                 DraggableCard currentDraggableCard = _playerCardSystem.selectedCard.GetComponent<DraggableCard>();
                 GameManager gmanager = FindObjectOfType<GameManager>().GetComponent<GameManager>();
 
-                Unit rUnit = RedUnitOrObstacleCollider2D.GetComponent<Unit>();
+                Unit rUnit = unitOrObstacleCollider2D.GetComponent<Unit>();
 
                 // Only the two assignment cards work on this side's own units; other card names
                 // fall through with no effect.
@@ -45,14 +45,14 @@ public class SpellCardEffect : CardEffectParent
             }
 
             // Target Blue Unit Entity And Deduct Mana
-            else if (RedUnitOrObstacleCollider2D.tag.Contains("Blue") && !RedUnitOrObstacleCollider2D.tag.Contains("Building"))
+            else if (unitOrObstacleCollider2D.tag.Contains("Blue") && !unitOrObstacleCollider2D.tag.Contains("Building"))
             {
                 PlayerCardUsageSystem _playerCardSystem = FindObjectOfType<PlayerCardUsageSystem>().GetComponent<PlayerCardUsageSystem>();
                 CardObject currentCardObject = _playerCardSystem.selectedCard.GetComponent<CardDisplay>().card;
                 DraggableCard currentDraggableCard = _playerCardSystem.selectedCard.GetComponent<DraggableCard>();
                 GameManager gmanager = FindObjectOfType<GameManager>().GetComponent<GameManager>();
 
-                Unit bUnit = RedUnitOrObstacleCollider2D.GetComponent<Unit>();
+                Unit bUnit = unitOrObstacleCollider2D.GetComponent<Unit>();
 
 
                 if (currentCardObject.cardName.Equals("Health Assignment"))

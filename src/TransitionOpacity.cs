@@ -42,19 +42,19 @@ public class TransitionOpacity : MonoBehaviour
         {
             foreach (var image in gameObject.GetComponentsInChildren<Image>())
             {
-                var test2 = image.color;
-                test2.a = 1;
+                var opaqueColor = image.color;
+                opaqueColor.a = 1;
 
                 // Lerping from the current colour each frame compounds, so alpha nears 1 faster
                 // than linearly and may stop short of exactly 1 when time runs out.
-                image.color = Color.Lerp(image.color, test2, (Time.time - startTime) / overTime);
+                image.color = Color.Lerp(image.color, opaqueColor, (Time.time - startTime) / overTime);
             }
             foreach (var text in gameObject.GetComponentsInChildren<Text>())
             {
-                var test3 = text.color;
-                test3.a = 1;
+                var opaqueColor = text.color;
+                opaqueColor.a = 1;
 
-                text.color = Color.Lerp(text.color, test3, (Time.time - startTime) / overTime);
+                text.color = Color.Lerp(text.color, opaqueColor, (Time.time - startTime) / overTime);
             }
             yield return null;
         }
@@ -64,17 +64,17 @@ public class TransitionOpacity : MonoBehaviour
     {
         foreach (var image in gameObject.GetComponentsInChildren<Image>(true))
         {
-            var test2 = image.color;
-            test2.a = 0;
+            var clearColor = image.color;
+            clearColor.a = 0;
 
-            image.color = test2;
+            image.color = clearColor;
         }
         foreach (var text in gameObject.GetComponentsInChildren<Text>(true))
         {
-            var test3 = text.color;
-            test3.a = 0;
+            var clearColor = text.color;
+            clearColor.a = 0;
 
-            text.color = test3;
+            text.color = clearColor;
         }
     }
 }

@@ -318,9 +318,9 @@ public class UnitAI : MonoBehaviour
         // Rebuilds blueUnits from GameManager's list so units spawned on death are included in the
         // next AI pass.
         blueUnits.Clear();
-        foreach (Unit redUnit in GameManager.instance.blueUnitsList)
+        foreach (Unit blueUnit in GameManager.instance.blueUnitsList)
         {
-            blueUnits.Add(redUnit);
+            blueUnits.Add(blueUnit);
         }
     }
 

@@ -39,24 +39,24 @@ public class UnitAIEffects : MonoBehaviour
         for (float y = transformPosition.y - 1; y >= minMapY; y--)
         {
             Vector2 newPosition = new Vector2(transformPosition.x, y);
-            Collider2D col3 = Physics2D.OverlapPoint(newPosition, LayerMask.GetMask("Obstacle"));
-            if (col3 != null)
+            Collider2D unitCol = Physics2D.OverlapPoint(newPosition, LayerMask.GetMask("Obstacle"));
+            if (unitCol != null)
             {
-                if (col3.tag.Contains(redUnit) || col3.tag.Contains(blueUnit))
+                if (unitCol.tag.Contains(redUnit) || unitCol.tag.Contains(blueUnit))
                 {
 
                     // Checks the destination tile, not the tile where the found unit stands.
-                    Collider2D col2 = Physics2D.OverlapPoint(new Vector2(transformPosition.x, transformPosition.y - 1), LayerMask.GetMask("Tiles"));
-                    if (col2 != null)
+                    Collider2D tileCol = Physics2D.OverlapPoint(new Vector2(transformPosition.x, transformPosition.y - 1), LayerMask.GetMask("Tiles"));
+                    if (tileCol != null)
                     {
-                        Tile tile = col2.GetComponent<Tile>();
+                        Tile tile = tileCol.GetComponent<Tile>();
                         if (tile.IsClear())
                         {
                             AudioManager.instance.PlaySFX(AudioManager.instance.artemisPullSound);
                             Instantiate(ParticleManager.instance.pullParticle, newPosition, Quaternion.identity);
                             Instantiate(ParticleManager.instance.pullParticle, tile.transform.position, Quaternion.identity);
-                            col3.gameObject.transform.position = new Vector2(transformPosition.x, transformPosition.y - 1);
-                            Debug.Log(col3.gameObject.transform.position);
+                            unitCol.gameObject.transform.position = new Vector2(transformPosition.x, transformPosition.y - 1);
+                            Debug.Log(unitCol.gameObject.transform.position);
                             // Stops after the first unit that was moved; if the destination is
                             // blocked the scan keeps going and may pull a further unit.
                             return;
