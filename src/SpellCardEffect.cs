@@ -143,7 +143,7 @@ public class SpellCardEffect : CardEffectParent
 		// Adds a flat 3 health; nothing here caps it, so a unit can go above its card's health.
 		unit.health += 3;
 		AudioManager.instance.PlaySFX(AudioManager.instance.buffHealthSound);
-		GameObject healBuffParticle = Instantiate(ParticleManager.instance.healBuffParticle, unit.transform.position, Quaternion.identity);
+		Instantiate(ParticleManager.instance.healBuffParticle, unit.transform.position, Quaternion.identity);
 		UnitsPanel.UpdateThisUnitsPanel(unit);
 
 		Debug.Log("Health Assignment");
@@ -171,7 +171,7 @@ public class SpellCardEffect : CardEffectParent
 		// Adds a flat 2 attack damage, for example 3 becomes 5.
 		unit.attackDamage += 2;
 		AudioManager.instance.PlaySFX(AudioManager.instance.buffAttackSound);
-		GameObject attackBuffParticle = Instantiate(ParticleManager.instance.attackBuffParticle, unit.transform.position, Quaternion.identity);
+		Instantiate(ParticleManager.instance.attackBuffParticle, unit.transform.position, Quaternion.identity);
 		UnitsPanel.UpdateThisUnitsPanel(unit);
 		
 		Debug.Log("Attack Assignment");
@@ -195,7 +195,7 @@ public class SpellCardEffect : CardEffectParent
 		gm.playerMana = gm.playerMana - currentCardObject.manaCost;
 		gm.UpdatePlayerManaPanel();
 		AudioManager.instance.PlaySFX(AudioManager.instance.polymorphismSound);
-		GameObject polymorphismParticle = Instantiate(ParticleManager.instance.polymorphismParticle, unit.transform.position, Quaternion.identity);
+		Instantiate(ParticleManager.instance.polymorphismParticle, unit.transform.position, Quaternion.identity);
 		// The unit becomes a 1/1 with no effect, takes the Piggy look and card, and keeps its
 		// position and side.
 		unit.attackDamage = 1;
@@ -230,7 +230,7 @@ public class SpellCardEffect : CardEffectParent
 			gm.playerMana = gm.playerMana - currentCardObject.manaCost;
 			gm.UpdatePlayerManaPanel();
 			AudioManager.instance.PlaySFX(AudioManager.instance.ifSpellSound);
-			GameObject ifParticle = Instantiate(ParticleManager.instance.ifParticle, unit.transform.position, Quaternion.identity);
+			Instantiate(ParticleManager.instance.ifParticle, unit.transform.position, Quaternion.identity);
 			// Death goes through the animator; DeathState sets isDead when the death state is
 			// entered.
 			unit.animatorUnit.SetTrigger("Death");
@@ -282,7 +282,7 @@ public class SpellCardEffect : CardEffectParent
 		gm.playerMana = gm.playerMana - currentCardObject.manaCost;
 		gm.UpdatePlayerManaPanel();
 		AudioManager.instance.PlaySFX(AudioManager.instance.garbageCollectorSound);
-		GameObject garbageCollectorParticle = Instantiate(ParticleManager.instance.garbageCollectorParticle, gm.redBuilding.transform.position, Quaternion.identity);
+		Instantiate(ParticleManager.instance.garbageCollectorParticle, gm.redBuilding.transform.position, Quaternion.identity);
 		// Changes the same building through the GameManager reference; this only works if
 		// redBuilding is the object tagged RedBuilding.
 		gm.redBuilding.health += 4;

@@ -926,8 +926,7 @@ public class Unit : MonoBehaviour
             // Set this variable to not keep counting turns
             if (transform.position.y == GameManager.instance.mapMaxY && !destroyAfterOneTurn && !isBuilding)
             {
-                int temp = GameManager.instance.currentTurn;
-                turnToDestroyUnit = temp + 2;
+                turnToDestroyUnit = GameManager.instance.currentTurn + 2;
                 destroyAfterOneTurn = true;
 
                 isDestroying = true;
@@ -949,8 +948,7 @@ public class Unit : MonoBehaviour
             // Set this variable to not keep counting turns
             if (transform.position.y == GameManager.instance.mapMinY && !destroyAfterOneTurn && !isBuilding)
             {
-                int temp = GameManager.instance.currentTurn;
-                turnToDestroyUnit = temp + 2;
+                turnToDestroyUnit = GameManager.instance.currentTurn + 2;
                 destroyAfterOneTurn = true;
 
                 isDestroying = true;
@@ -989,8 +987,7 @@ public class Unit : MonoBehaviour
         GameManager.instance.redBuilding.health -= damage;
 
         // display damage icon and particle system effect
-        Vector3 vector = new Vector3(0.0f, 0.5f, 0.0f);
-        DamageIcon damageIconInstance = Instantiate(damageIcon, GameManager.instance.redBuilding.transform.position + vector, Quaternion.identity);
+        DamageIcon damageIconInstance = Instantiate(damageIcon, GameManager.instance.redBuilding.transform.position + new Vector3(0.0f, 0.5f, 0.0f), Quaternion.identity);
         damageIconInstance.Setup(damage);
 
         // particle system deathParticle
@@ -1026,8 +1023,7 @@ public class Unit : MonoBehaviour
         GameManager.instance.blueBuilding.health -= damage;
 
         // display damage icon and particle system effect
-        Vector3 vector = new Vector3(0.0f, 0.5f, 0.0f);
-        DamageIcon damageIconInstance = Instantiate(damageIcon, GameManager.instance.blueBuilding.transform.position + vector, Quaternion.identity);
+        DamageIcon damageIconInstance = Instantiate(damageIcon, GameManager.instance.blueBuilding.transform.position + new Vector3(0.0f, 0.5f, 0.0f), Quaternion.identity);
         damageIconInstance.Setup(damage);
 
         // particle system deathparticle
