@@ -90,7 +90,7 @@ public class AICardSystemScript : MonoBehaviour
         }
 
         // One draw when the AI's turn is active, gated by didDraw.
-        if (!firstTurn && gm.playerTurn == 2 && !didDraw)
+        if (!firstTurn && gm.playerTurn == (int) GameManager.PlayerTurn.secondPlayer && !didDraw)
         {
             AIDrawFromDeck();
             didDraw = true;
@@ -98,7 +98,7 @@ public class AICardSystemScript : MonoBehaviour
 
         // The coroutine sets aiUsedCard before its first yield, so later frames never start a
         // second one.
-        if(!aiUsedCard && GameManager.instance.playerTurn.Equals(2))
+        if(!aiUsedCard && GameManager.instance.playerTurn.Equals((int) GameManager.PlayerTurn.secondPlayer))
         {
             StartCoroutine(ShowCardThenPlayIt());
         }

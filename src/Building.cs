@@ -42,7 +42,7 @@ public class Building : MonoBehaviour
     {
         // Throws if no GameManager is in the scene, since GetComponent is called on the result.
         gm = FindObjectOfType<GameManager>().GetComponent<GameManager>();
-        if (gm.gameMode == 5)
+        if (gm.gameMode == (int) GameManager.GameMode.GuardBuilding)
         {
             UpdateBuildingHealth();
         }

@@ -127,7 +127,7 @@ public class CardSystemScript : MonoBehaviour
 		#region FirstTurn
 		// From the second turn on, draws one card when it is the player's turn and no draw has
 		// been made yet. Something outside this class must set the flag back to false each turn.
-		if (GameManager.instance.playerTurn == 1 && !didPlayerDrawCard && GameManager.instance.currentTurn > 1)
+		if (GameManager.instance.playerTurn == (int) GameManager.PlayerTurn.firstPlayer && !didPlayerDrawCard && GameManager.instance.currentTurn > 1)
 		{
 			DrawFromDeck();
 			didPlayerDrawCard = true;

@@ -290,7 +290,7 @@ public class MovementCheck : MonoBehaviour
 
         // movementType 1 uses the forward-only patterns whose direction depends on whose turn it
         // is; movementType 2 uses the per-piece patterns picked by tag.
-        if (GameManager.instance.movementType == 1) 
+        if (GameManager.instance.movementType == (int) GameManager.MovementType.mainMovement) 
         {
             foreach (var unit in FindObjectsOfType<Unit>())
             {
@@ -301,11 +301,11 @@ public class MovementCheck : MonoBehaviour
                     test = MovementCheck.MainGetEnemiesCheck(unit.transform.position.x, transformPositionX, unit.transform.position.y, transformPositionY, unit.isBuilding);
                     // Player 1 attacks upward (y + 1) and player 2 downward (y - 1), matching
                     // their movement directions.
-                    if (gm.playerTurn == 1) 
+                    if (gm.playerTurn == (int) GameManager.PlayerTurn.firstPlayer) 
                     {
                         test = MovementCheck.MainGetEnemiesCheck(unit.transform.position.x, transformPositionX, unit.transform.position.y, transformPositionY, unit.isBuilding);
                     }
-                    else if (gm.playerTurn == 2)
+                    else if (gm.playerTurn == (int) GameManager.PlayerTurn.secondPlayer)
                     {
                         test = MovementCheck.AIMainGetEnemiesCheck(unit.transform.position.x, transformPositionX, unit.transform.position.y, transformPositionY, unit.isBuilding);
                     }
@@ -330,7 +330,7 @@ public class MovementCheck : MonoBehaviour
             }
         } 
 
-        if (GameManager.instance.movementType == 2) 
+        if (GameManager.instance.movementType == (int) GameManager.MovementType.diverseMovement) 
         {
             foreach (var unit in FindObjectsOfType<Unit>())
             {

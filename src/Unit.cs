@@ -279,7 +279,7 @@ public class Unit : MonoBehaviour
 
                 // CHESS move mode
 
-                if (GameManager.instance.movementType == 2)
+                if (GameManager.instance.movementType == (int) GameManager.MovementType.diverseMovement)
                 {
                     // KING
                     if (gm.selectedUnit.tag.Contains("King"))
@@ -316,7 +316,7 @@ public class Unit : MonoBehaviour
                     }
                 }
                 // Normal movement 8 directions
-                else if (GameManager.instance.movementType == 1)
+                else if (GameManager.instance.movementType == (int) GameManager.MovementType.mainMovement)
                 {
                     // call main movement 
                     string unitMovement = "";
@@ -840,12 +840,12 @@ public class Unit : MonoBehaviour
     public void ResetMovementAndAttack()
     {
         // 1 Against CPU or 3 Against CPU (No movements or attacks against enemy AI)
-        if (gm.gameMode == 1 || gm.gameMode == 3)
+        if (gm.gameMode == (int) GameManager.GameMode.KingDieWin || gm.gameMode == (int) GameManager.GameMode.AllUnitsDieWin)
         {
             foreach (Unit unit in FindObjectsOfType<Unit>())
             {
                 // Player = Red, AI = Blue  and the currentPlayer is Red == ONLY RED Units
-                if (gm.playerTurn == 1 && gm.selectedUnit.playerNumber == 1)
+                if (gm.playerTurn == (int) GameManager.PlayerTurn.firstPlayer && gm.selectedUnit.playerNumber == 1)
                 {
                     if (unit.tag.Contains("Red"))
                     {
@@ -855,7 +855,7 @@ public class Unit : MonoBehaviour
                     }
                 }
                 // Player = Red, AI = Blue  and the currentPlayer is Blue == ONLY BLUE Units
-                else if (gm.playerTurn == 2 && gm.selectedUnit.playerNumber == 2)
+                else if (gm.playerTurn == (int) GameManager.PlayerTurn.secondPlayer && gm.selectedUnit.playerNumber == 2)
                 {
                     if (unit.tag.Contains("Blue"))
                     {
@@ -867,12 +867,12 @@ public class Unit : MonoBehaviour
             }
         }
         // 2 Against Human or 4 Local (Enemy may have moves and attacks)
-        else if (gm.gameMode == 2 || gm.gameMode == 4)
+        else if (gm.gameMode == (int) GameManager.GameMode.AllUnitsMove || gm.gameMode == (int) GameManager.GameMode.AllUnitsMoveAndDie)
         {
             gm.endTurnButton.interactable = true;
         }
         // 5 Practice
-        else if (gm.gameMode == 5 && gm.playerTurn == 1)
+        else if (gm.gameMode == (int) GameManager.GameMode.GuardBuilding && gm.playerTurn == (int) GameManager.PlayerTurn.firstPlayer)
         {
             gm.endTurnButton.interactable = true;
         }
@@ -1068,7 +1068,7 @@ public class Unit : MonoBehaviour
 
             // CHESS move mode
 
-            if (GameManager.instance.movementType == 2)
+            if (GameManager.instance.movementType == (int) GameManager.MovementType.diverseMovement)
             {
                 // KING
                 if (gm.selectedUnit.tag.Contains("King"))
@@ -1102,7 +1102,7 @@ public class Unit : MonoBehaviour
                     MovementCheck.GetEnemies(enemiesInRange, transform.position.x, transform.position.y, gm, hasAttacked, attackRange, unitMovement);
                 }
             }
-            else if (GameManager.instance.movementType == 1)
+            else if (GameManager.instance.movementType == (int) GameManager.MovementType.mainMovement)
             {
                 // call main movement 
                 string unitMovement = "";

@@ -72,7 +72,7 @@ public class UnitAI : MonoBehaviour
 
             // movementType 2 uses per-piece rules chosen by tag substring; a tag matching none of
             // the four names gets no walkable tiles or enemies.
-            if (GameManager.instance.movementType == 2)
+            if (GameManager.instance.movementType == (int) GameManager.MovementType.diverseMovement)
             {
                 if (GameManager.instance.selectedUnit.tag.Contains("King"))
                 {
@@ -99,7 +99,7 @@ public class UnitAI : MonoBehaviour
                     MovementCheck.GetEnemies(unit.enemiesInRange, unit.transform.position.x, unit.transform.position.y, GameManager.instance, unit.hasAttacked, unit.attackRange, whatUnitMove);
                 }
             }
-            else if (GameManager.instance.movementType == 1)
+            else if (GameManager.instance.movementType == (int) GameManager.MovementType.mainMovement)
             {
                 // Empty move name for the shared movement rule; positions are rounded so float
                 // drift does not shift the grid lookup.
